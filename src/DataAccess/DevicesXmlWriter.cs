@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace ConfigureStatusMonitorServer.DataAccess
+{
+    class DevicesXmlWriter
+    {
+        /// <summary>
+        /// Overwrites the file at path with the embedded template, filling in the machine name and
+        /// one line per data item marked for install.
+        /// </summary>
+        public static void ConfigureDevicesXml(string path, string machineName, System.Collections.Generic.List<DataItem> dataItems)
+        {
+            var templateContent = ReadResource("ConfigureStatusMonitorServer.Templates.Devices.xml");
+            templateContent = templateContent.Replace("%MachineName%", machineName);
+
+            var dataItemLines = string.Empty;
+            foreach (var dataItem in dataItems.Where(d => d.Install))
+            {
+                // The three tabs match the DataItem elements' indentation in the template.
+                dataItemLines += "\t\t\t" + GetDataItemLine(dataItem) + Environment.NewLine;
+            }
+
+            // TrimEnd drops the final newline so the placeholder's own line ending is kept; with
+            // no items the placeholder becomes empty.
+            templateContent = templateContent.Replace("%DataItems%", dataItemLines.TrimEnd());
+            File.WriteAllText(path, templateContent);
+        }
+
+        private static string ReadResource(string name)
+        {
+            using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name))
+            using (var reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private static string GetDataItemLine(DataItem dataItem)
+        {
+            // Attribute values are inserted verbatim; subType is written only when it has
+            // non-whitespace content.
+            string item = $"<DataItem category=\"{dataItem.Category}\" id=\"{dataItem.Id}\" name=\"{dataItem.Name}\" type=\"{dataItem.Type}\"";
+
+            if (!string.IsNullOrWhiteSpace(dataItem.SubType))
+            {
+                item += $" subType=\"{dataItem.SubType}\"";
+            }
+
+            item += "/>";
+
+            return item;
+        }
+    }
+}
