@@ -38,7 +38,7 @@ namespace ConfigureStatusMonitorServer
         public string PathToMCOSMOS
         {
             get { return _pathToMCOSMOS; }
-            private set
+            set
             {
                 if (Equals(value, _pathToMCOSMOS)) return;
                 _pathToMCOSMOS = value;
@@ -49,7 +49,7 @@ namespace ConfigureStatusMonitorServer
         public string PathToMtConnect
         {
             get { return _pathToMtConnect; }
-            private set
+            set
             {
                 if (Equals(value, _pathToMtConnect)) return;
                 _pathToMtConnect = value;
@@ -60,7 +60,7 @@ namespace ConfigureStatusMonitorServer
         public string MachineName
         {
             get { return _machineName; }
-            private set
+            set
             {
                 if (Equals(value, _machineName)) return;
                 _machineName = value;
@@ -130,7 +130,7 @@ namespace ConfigureStatusMonitorServer
         public KeyValuePair<string, string>? SelectedMCOSMOSInstallation
         {
             get { return _selectedMCOSMOSInstallation; }
-            private set
+            set
             {
                 if (Equals(value, _selectedMCOSMOSInstallation)) return;
                 _selectedMCOSMOSInstallation = value;
