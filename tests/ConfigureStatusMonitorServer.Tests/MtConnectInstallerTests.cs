@@ -29,12 +29,10 @@ namespace ConfigureStatusMonitorServer.Tests
             Assert.True(GeoWinReadWrite.TryReadGeoWin(IniFile, out machineName, out transferPath, out manualStatus));
             Assert.Equal(new[] { "CMM 1", TransferPath, "0" }, new[] { machineName, transferPath, manualStatus });
             var devicesXml = Path.Combine(TransferPath, "Devices.xml");
-            var text = File.ReadAllText(devicesXml);
-            Assert.Contains("name=\"CMM 1\"", text);
-            Assert.Single(text.Split(new[] { "subType" }, System.StringSplitOptions.None).Skip(1));
+            Assert.Contains("name=\"CMM 1\"", File.ReadAllText(devicesXml));
             var written = DevicesXmlReader.ReadDataItemsOfDevicesXml(devicesXml);
             Assert.Equal(new[] { "avail", "partcount" }, written.Select(i => i.Id));
-            Assert.Equal("ALL", written[1].SubType);
+            Assert.Equal(new[] { null, "ALL" }, written.Select(i => i.SubType));
         }
 
         [Fact]
