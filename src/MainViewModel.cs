@@ -275,6 +275,8 @@ namespace ConfigureStatusMonitorServer
             // Defaults are reloaded on each valid installation, which resets Install flags before
             // the existing Devices.xml is applied.
             FillDataItemsToInstallWithDefaults();
+            ExistingMachineName = machineName;
+            ExistingPathToMtConnect = transferPath;
 
             // An empty MCAdapter section counts as no existing configuration, and the user is not
             // asked.
@@ -283,8 +285,6 @@ namespace ConfigureStatusMonitorServer
             {
                 return;
             }
-            ExistingMachineName = machineName;
-            ExistingPathToMtConnect = transferPath;
             if (MessageBox.Show("Already found an existing configuration! Take existing values?", 
                 "", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
             {

@@ -58,10 +58,6 @@ namespace ConfigureStatusMonitorServer
             {
                 return;
             }
-            if (!CheckDevicesDoesNotExist(viewModel, overwriteName, overwriteTargetPath, prerequisites))
-            {
-                return;
-            }
             // The two "already set different" checks return true to stop; the folder and
             // Devices.xml checks return false to stop, so their results are negated differently.
             if (!overwriteName && CheckMachineNameAlreadySetDifferent(viewModel, overwriteTargetPath, prerequisites))
@@ -69,6 +65,12 @@ namespace ConfigureStatusMonitorServer
                 return;
             }
             if (!overwriteTargetPath && CheckTransferPathAlreadySetDifferent(viewModel, overwriteName, prerequisites))
+            {
+                return;
+            }
+            // Asked last, since confirming deletes the old Devices.xml: every other answer is in
+            // by then.
+            if (!CheckDevicesDoesNotExist(viewModel, overwriteName, overwriteTargetPath, prerequisites))
             {
                 return;
             }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Security;
 
 namespace ConfigureStatusMonitorServer.DataAccess
 {
@@ -14,7 +15,7 @@ namespace ConfigureStatusMonitorServer.DataAccess
         public static void ConfigureDevicesXml(string path, string machineName, System.Collections.Generic.List<DataItem> dataItems)
         {
             var templateContent = ReadResource("ConfigureStatusMonitorServer.Templates.Devices.xml");
-            templateContent = templateContent.Replace("%MachineName%", machineName);
+            templateContent = templateContent.Replace("%MachineName%", SecurityElement.Escape(machineName));
 
             var dataItemLines = string.Empty;
             foreach (var dataItem in dataItems.Where(d => d.Install))
@@ -40,13 +41,13 @@ namespace ConfigureStatusMonitorServer.DataAccess
 
         private static string GetDataItemLine(DataItem dataItem)
         {
-            // Attribute values are inserted verbatim; subType is written only when it has
+            // Attribute values are escaped for XML; subType is written only when it has
             // non-whitespace content.
-            string item = $"<DataItem category=\"{dataItem.Category}\" id=\"{dataItem.Id}\" name=\"{dataItem.Name}\" type=\"{dataItem.Type}\"";
+            string item = $"<DataItem category=\"{SecurityElement.Escape(dataItem.Category)}\" id=\"{SecurityElement.Escape(dataItem.Id)}\" name=\"{SecurityElement.Escape(dataItem.Name)}\" type=\"{SecurityElement.Escape(dataItem.Type)}\"";
 
             if (!string.IsNullOrWhiteSpace(dataItem.SubType))
             {
-                item += $" subType=\"{dataItem.SubType}\"";
+                item += $" subType=\"{SecurityElement.Escape(dataItem.SubType)}\"";
             }
 
             item += "/>";

@@ -9,7 +9,7 @@ namespace ConfigureStatusMonitorServer.DataAccess
 
         /// <summary>
         /// Returns subkey name and InstallDir for each subkey whose name contains "MCOSMOS", in the
-        /// registry's enumeration order.
+        /// registry's enumeration order; an empty list when the vendor key is missing.
         /// </summary>
         public static List<KeyValuePair<string, string>> GetExistingMCOSMOSInstallations()
         {
@@ -17,7 +17,7 @@ namespace ConfigureStatusMonitorServer.DataAccess
             // Reads the 32-bit view of HKLM, so only installations registered there are listed.
             using (var regKey = Registry.LocalMachine.OpenSubKey(RegistryPath))
             {
-                foreach (string name in regKey.GetSubKeyNames())
+                foreach (string name in regKey?.GetSubKeyNames() ?? new string[0])
                 {
                     if (name.Contains("MCOSMOS"))
                     {

@@ -10,15 +10,20 @@ namespace ConfigureStatusMonitorServer.Tests
     public class MainViewModelTests
     {
         /// <summary>
-        /// Starts as MainWindow does, with the registry key that the constructor reads and the
-        /// shipped defaults in the working directory.
+        /// Starts as MainWindow does, with or without the registry key that the constructor reads,
+        /// and with the shipped defaults in the working directory.
         /// </summary>
-        [Fact]
-        public void StartLoadsTheDefaultsAndRemoveDataItemRemovesTheSelectedOne()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void StartLoadsTheDefaultsAndRemoveDataItemRemovesTheSelectedOne(bool withVendorKey)
         {
             var workingDirectory = Directory.GetCurrentDirectory();
             var keyExisted = Registry.LocalMachine.OpenSubKey(ExistingMCOSMOSEnumerator.RegistryPath) != null;
-            Registry.LocalMachine.CreateSubKey(ExistingMCOSMOSEnumerator.RegistryPath).Dispose();
+            if (withVendorKey)
+            {
+                Registry.LocalMachine.CreateSubKey(ExistingMCOSMOSEnumerator.RegistryPath).Dispose();
+            }
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             try
             {
@@ -34,7 +39,7 @@ namespace ConfigureStatusMonitorServer.Tests
             finally
             {
                 Directory.SetCurrentDirectory(workingDirectory);
-                if (!keyExisted)
+                if (!keyExisted && withVendorKey)
                 {
                     Registry.LocalMachine.DeleteSubKeyTree(ExistingMCOSMOSEnumerator.RegistryPath);
                 }

@@ -18,21 +18,22 @@ namespace ConfigureStatusMonitorServer.Tests
             Directory.CreateDirectory(TransferPath);
             var dataItems = new List<DataItem>
             {
-                new DataItem("EVENT", "avail", "avail", "AVAILABILITY", " ", true),
+                new DataItem("EVENT", "avail", "avail & \"on\" <1>", "AVAILABILITY", " ", true),
                 new DataItem("EVENT", "estop", "estop", "EMERGENCY_STOP", null, false),
                 new DataItem("EVENT", "partcount", "partcount", "PART_COUNT", "ALL", true),
             };
 
-            MtConnectInstaller.Install(IniFile, TransferPath, "CMM 1", dataItems);
+            MtConnectInstaller.Install(IniFile, TransferPath, "CMM & 1", dataItems);
 
             string machineName, transferPath, manualStatus;
             Assert.True(GeoWinReadWrite.TryReadGeoWin(IniFile, out machineName, out transferPath, out manualStatus));
-            Assert.Equal(new[] { "CMM 1", TransferPath, "0" }, new[] { machineName, transferPath, manualStatus });
+            Assert.Equal(new[] { "CMM & 1", TransferPath, "0" }, new[] { machineName, transferPath, manualStatus });
             var devicesXml = Path.Combine(TransferPath, "Devices.xml");
-            Assert.Contains("name=\"CMM 1\"", File.ReadAllText(devicesXml));
+            Assert.Contains("name=\"CMM &amp; 1\"", File.ReadAllText(devicesXml));
             var written = DevicesXmlReader.ReadDataItemsOfDevicesXml(devicesXml);
             Assert.Equal(new[] { "avail", "partcount" }, written.Select(i => i.Id));
             Assert.Equal(new[] { null, "ALL" }, written.Select(i => i.SubType));
+            Assert.Equal("avail & \"on\" <1>", written[0].Name);
         }
 
         [Fact]
