@@ -148,7 +148,7 @@ namespace ConfigureStatusMonitorServer
         {
             // Subscribed first so every property set during construction also runs the change
             // logic below.
-            PropertyChanged += MainViewModel_PropertyChanged; ;
+            PropertyChanged += MainViewModel_PropertyChanged;
 
             InitializeCommands();
             FillApplicationVersion();
@@ -166,7 +166,7 @@ namespace ConfigureStatusMonitorServer
             DataItemsToInstall = new ObservableCollection<DataItem>();
             PickIniFileCommand = new FolderPickerCommand(s => PathToMCOSMOS = s);
             PickTransferPathCommand = new FolderPickerCommand(s => PathToMtConnect = s);
-            AddDataItem = new RelayCommand((() =>
+            AddDataItem = new RelayCommand(() =>
             {
                 var dataItem = new DataItem();
                 var window = new EditDataItemWindow(dataItem);
@@ -176,13 +176,13 @@ namespace ConfigureStatusMonitorServer
                     dataItem.Install = true;
                     DataItemsToInstall.Add(dataItem);
                 }
-            }));
-            RemoveDataItem = new RelayCommand((() =>
+            });
+            RemoveDataItem = new RelayCommand(() =>
             {
                 // SelectedDataItem may be null; Remove then finds nothing and the list is
                 // unchanged.
                 DataItemsToInstall.Remove(SelectedDataItem);
-            }));
+            });
         }
 
         private void SetupMtConnectCommandOnInstalledSuccessful(object sender, EventArgs e)
@@ -234,7 +234,7 @@ namespace ConfigureStatusMonitorServer
         private void FillDataItemsToInstallWithDefaults()
         {
             // Read relative to the current working directory, not the executable's folder.
-            var dataItems = DevicesXmlReader.ReadDataItemsOfConfigXml($"." + Path.DirectorySeparatorChar + 
+            var dataItems = DevicesXmlReader.ReadDataItemsOfConfigXml("." + Path.DirectorySeparatorChar + 
                 "ConfigureStatusMonitorServerConfig.xml");
             // Replaces the collection, keeping only manually added items, so reloading does not
             // duplicate the defaults.

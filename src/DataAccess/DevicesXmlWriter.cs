@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,7 +13,7 @@ namespace ConfigureStatusMonitorServer.DataAccess
         /// Overwrites the file at path with the embedded template, filling in the machine name and
         /// one line per data item marked for install.
         /// </summary>
-        public static void ConfigureDevicesXml(string path, string machineName, System.Collections.Generic.List<DataItem> dataItems)
+        public static void ConfigureDevicesXml(string path, string machineName, List<DataItem> dataItems)
         {
             var templateContent = ReadResource("ConfigureStatusMonitorServer.Templates.Devices.xml");
             templateContent = templateContent.Replace("%MachineName%", SecurityElement.Escape(machineName));
